@@ -536,4 +536,295 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			}
 		}
 	}
+
+	/// <summary>
+	/// Event Arguments definition for BeginExport.
+	/// </summary>
+	public class BeginExportEventArgs : ExcelExportEventArgs
+	{
+		private UltraGridLayout		layout;
+		private RowsCollection		rows;
+
+		internal BeginExportEventArgs( UltraGridExporterHelper exporterHelper, UltraGridLayout layout, 
+									   RowsCollection rows ) : base( exporterHelper )
+		{
+			this.layout = layout;
+			this.rows = rows;
+		}
+
+		/// <summary>
+		/// The layout of the grid being exported
+		/// </summary>
+		public UltraGridLayout Layout
+		{
+			get
+			{
+				return this.layout;
+			}
+		}
+
+		/// <summary>
+		/// The root rows of the grid being exported
+		/// </summary>
+		public RowsCollection Rows
+		{
+			get
+			{
+				return this.rows;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Event Arguments definition for RowExporting.
+	/// </summary>
+	public class RowExportingEventArgs : ExcelExportCancelEventArgs
+	{
+		private UltraGridRow		gridRow;
+
+		internal RowExportingEventArgs( UltraGridExporterHelper exporterHelper, UltraGridRow gridRow ) 
+			: base( exporterHelper )
+		{ this.gridRow = gridRow;	}
+
+		/// <summary>
+		/// The row being exported
+		/// </summary>
+		public UltraGridRow GridRow
+		{
+			get
+			{
+				return this.gridRow;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Event Arguments definition for RowExported.
+	/// </summary>
+	public class RowExportedEventArgs : ExcelExportEventArgs
+	{
+		private UltraGridRow		gridRow;
+
+		internal RowExportedEventArgs( UltraGridExporterHelper exporterHelper, UltraGridRow gridRow ) 
+			: base( exporterHelper )
+		{ this.gridRow = gridRow;	}
+
+		/// <summary>
+		/// The row that was exported
+		/// </summary>
+		public UltraGridRow GridRow
+		{
+			get
+			{
+				return this.gridRow;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Event Arguments definition for HeaderRowExporting.
+	/// </summary>
+	public class HeaderRowExportingEventArgs : ExcelExportCancelEventArgs
+	{
+		private UltraGridBand	band;
+		private UltraGridRow	gridRow;
+		private HeaderTypes		headerType;
+
+		internal HeaderRowExportingEventArgs( UltraGridExporterHelper exporterHelper, UltraGridBand band, UltraGridRow gridRow, 
+											  HeaderTypes headerType ) : base( exporterHelper )
+		{
+			this.band = band;
+			this.gridRow = gridRow;
+			this.headerType = headerType; 
+		}
+
+		/// <summary>
+		/// The band whose headers are exported
+		/// </summary>
+		public UltraGridBand Band
+		{
+			get
+			{
+				return this.band;
+			}
+		}
+
+		/// <summary>
+		/// The first row under the header; null for the root band's header
+		/// </summary>
+		public UltraGridRow GridRow
+		{
+			get
+			{
+				return this.gridRow;
+			}
+		}
+
+		/// <summary>
+		/// Is this a column header or a Band header?
+		/// </summary>
+		public HeaderTypes HeaderType
+		{
+			get
+			{
+				return this.headerType;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Event Arguments definition for HeaderRowExported.
+	/// </summary>
+	public class HeaderRowExportedEventArgs : ExcelExportEventArgs
+	{
+		private UltraGridBand	band;
+		private UltraGridRow	gridRow;
+		private HeaderTypes		headerType;
+
+		internal HeaderRowExportedEventArgs( UltraGridExporterHelper exporterHelper, UltraGridBand band, UltraGridRow gridRow, 
+											 HeaderTypes headerType ) : base( exporterHelper )
+		{
+			this.band = band;
+			this.gridRow = gridRow;
+			this.headerType = headerType; 
+		}
+
+		/// <summary>
+		/// The band whose headers were exported
+		/// </summary>
+		public UltraGridBand Band
+		{
+			get
+			{
+				return this.band;
+			}
+		}
+
+		/// <summary>
+		/// The first row under the header; null for the root band's header
+		/// </summary>
+		public UltraGridRow GridRow
+		{
+			get
+			{
+				return this.gridRow;
+			}
+		}
+
+		/// <summary>
+		/// Is this a column header or a Band header?
+		/// </summary>
+		public HeaderTypes HeaderType
+		{
+			get
+			{
+				return this.headerType;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Event Arguments definition for CellExported.
+	/// </summary>
+	public class CellExportedEventArgs : ExcelExportEventArgs
+	{
+		private UltraGridRow		gridRow;
+		private UltraGridColumn		gridColumn;
+		private object				value;
+
+		internal CellExportedEventArgs( UltraGridExporterHelper exporterHelper, UltraGridRow gridRow, 
+										UltraGridColumn gridColumn, object value ) : base( exporterHelper )
+		{
+			this.gridRow = gridRow;
+			this.gridColumn = gridColumn;
+			this.value = value;
+		}
+
+		/// <summary>
+		/// The row that this cell belongs to; null for header and summary cells
+		/// </summary>
+		public UltraGridRow GridRow
+		{
+			get
+			{
+				return this.gridRow;
+			}
+		}
+
+		/// <summary>
+		/// The column that this cell belongs to
+		/// </summary>
+		public UltraGridColumn GridColumn
+		{
+			get
+			{
+				return this.gridColumn;
+			}
+		}
+
+		/// <summary>
+		/// The value that was written into the worksheet cell
+		/// </summary>
+		public object Value
+		{
+			get
+			{
+				return this.value;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Event Arguments definition for InitializeColumn.
+	/// </summary>
+	public class InitializeColumnEventArgs : EventArgs
+	{
+		private string				frameworkFormatString;
+		private string				excelFormatString;
+		private UltraGridColumn		column;
+
+		internal InitializeColumnEventArgs( string frameworkFormatString, string excelFormatString, UltraGridColumn column )
+		{
+			this.frameworkFormatString = frameworkFormatString;
+			this.excelFormatString = excelFormatString;
+			this.column = column;
+		}
+
+		/// <summary>
+		/// The column being initialized
+		/// </summary>
+		public UltraGridColumn Column
+		{
+			get
+			{
+				return this.column;
+			}
+		}
+
+		/// <summary>
+		/// The column's .NET format string
+		/// </summary>
+		public string FrameworkFormatString
+		{
+			get
+			{
+				return this.frameworkFormatString;
+			}
+		}
+
+		/// <summary>
+		/// The Excel number format of the column's cells; null or empty for none
+		/// </summary>
+		public string ExcelFormatString
+		{
+			get
+			{
+				return this.excelFormatString;
+			}
+			set
+			{
+				this.excelFormatString = value;
+			}
+		}
+	}
 }

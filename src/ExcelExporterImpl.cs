@@ -212,9 +212,9 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			//
 			if ( row.Level != cursor.OutlineLevel )
 			{
-				// Closes each level being left. The footer goes first, at the inner indent, and
-				// then the cursor outdents. When the stack is popped, the parent row becomes the
-				// trailing row again, and rolledBack stops this row from replacing it below.
+				// Closes each level being left. The footer, if any, goes first, at the inner indent;
+				// then the stack is popped, footer or not, and the cursor outdents. The parent row
+				// becomes the trailing row again, and rolledBack stops this row from replacing it below.
 				while( row.Level < cursor.OutlineLevel )
 				{
 					if ( footer != null && trailingRow != null 
@@ -222,11 +222,11 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 						   == ShowMarginInfo.Yes )
 					{
 						footer.ProcessRows( exportHelper, trailingRow, trailingRow.Band );
-						if ( trailerHopper.Count > 0 )
-						{
-							trailingRow = (UltraGridRow)trailerHopper.Pop();
-							rolledBack = true;
-						}
+					}
+					if ( trailerHopper.Count > 0 )
+					{
+						trailingRow = (UltraGridRow)trailerHopper.Pop();
+						rolledBack = true;
 					}
 					cursor.Outdent();
 				}
@@ -322,10 +322,10 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 					if ( band.ColFootersVisibleResolved == ShowMarginInfo.Yes )
 					{
 						footer.ProcessRows( exportHelper, trailingRow, band );
-						if ( trailerHopper.Count > 0 )
-						{
-							trailingRow = (UltraGridRow)trailerHopper.Pop();
-						}
+					}
+					if ( trailerHopper.Count > 0 )
+					{
+						trailingRow = (UltraGridRow)trailerHopper.Pop();
 					}
 					cursor.Outdent();
 				}

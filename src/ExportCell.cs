@@ -436,7 +436,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			{
 				// The key must be an UltraGridColumn; any other key type throws on the cast.
 				InitializeColumnEventArgs evtArg = new InitializeColumnEventArgs( ((UltraGridColumn)key).Format, null, (UltraGridColumn)key );
-				fireEvent[(int)EventMethod.InitializeColumnMethod]( evtArg );
+				fireEvent[(int)ExportEvent.InitializeColumn]( evtArg );
 
 				// An empty format string is stored as null, so it counts as no format.
 				if ( string.Empty == evtArg.ExcelFormatString )	evtArg.ExcelFormatString = null;
@@ -453,9 +453,9 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			return retValue as string;
 		}
 
-		protected void SetColumnWidth( string cellContent )
+		protected void SetColumnWidth( UltraGridExporterHelper exportHelper, string cellContent )
 		{
-			Infragistics.Excel.WorksheetColumn column = this.workbook.ActiveWorksheet.Columns[mCursor.Column];
+			Infragistics.Excel.WorksheetColumn column = exportHelper.CurrentWorksheet.Columns[mCursor.Column];
 
 			int nWidth;
 			if ( this.Description.MultiLine == CellMultiline.Yes )
@@ -485,7 +485,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			exportHelper.currentPos.X = mCursor.Column;
 			exportHelper.currentPos.Y = mCursor.Row;
 			CellExportingEventArgs exportingArgs = new CellExportingEventArgs( exportHelper, row, Description.Key );
-			bool canContinue = fireEvent[(int)EventMethod.CellExportingMethod]( exportingArgs );
+			bool canContinue = fireEvent[(int)ExportEvent.CellExporting]( exportingArgs );
 
 			// When a CellExporting handler returns false the cell is left unwritten and
 			// CellExported does not fire.
@@ -500,7 +500,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 
 					// Skip additional checks for built-in Types
 					if ( Description.ValueList != null && Description.ValueList.ValueListItems.Count > 0
-						|| Description.DataType.GetType().IsEnum || Description.Key.Type != ColumnType.NotSet )
+						|| Description.DataType.IsEnum || Description.Key.Type != ColumnType.NotSet )
 					{
 						switch ( Description.Key.Type )
 						{
@@ -578,11 +578,11 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 						}
 						cellDataValue = strData;
 
-						SetColumnWidth( strData );
+						SetColumnWidth( exportHelper, strData );
 					}
 					else if ( null != cellDataValue )
 					{
-						SetColumnWidth( cellDataValue.ToString() );
+						SetColumnWidth( exportHelper, cellDataValue.ToString() );
 					}
 				}
 				else
@@ -590,7 +590,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 					// A null row means header or footer text from CellText is written instead of
 					// row data.
 					if ( null != cellText )
-						SetColumnWidth( cellText );
+						SetColumnWidth( exportHelper, cellText );
 
 					cellDataValue = cellText;
 				}
@@ -599,7 +599,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 				// Update the cell's value with the capitialization changes to the
 				// string value -
 				// ----------------
-				Infragistics.Excel.WorksheetRow worksheetRow = this.workbook.ActiveWorksheet.Rows[mCursor.Row];
+				Infragistics.Excel.WorksheetRow worksheetRow = exportHelper.CurrentWorksheet.Rows[mCursor.Row];
 				Infragistics.Excel.WorksheetCell cell = worksheetRow.Cells[mCursor.Column];
 				cell.Value = cellDataValue;
 
@@ -668,7 +668,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 
 				// CellExported receives the final value, after any case change.
 				CellExportedEventArgs exportedArgs = new CellExportedEventArgs( exportHelper, row, Description.Key, cellDataValue );
-				fireEvent[(int)EventMethod.CellExportedMethod]( exportedArgs );				
+				fireEvent[(int)ExportEvent.CellExported]( exportedArgs );				
 			}
 		}
 	}

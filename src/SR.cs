@@ -83,4 +83,19 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			return SR.GetString(value);
 		}
 	}
+
+	[AttributeUsage(AttributeTargets.All, Inherited = true, AllowMultiple = false)]
+	internal sealed class LocalizedDescriptionAttribute : DescriptionAttribute
+	{
+		public LocalizedDescriptionAttribute( string description ) : base( description )
+		{}
+
+		/// <summary>
+		/// Descriptions are looked up as resource keys in the strings resource.
+		/// </summary>
+		public override string Description
+		{
+			get { return SR.GetString( this.DescriptionValue ); }
+		}
+	}
 }

@@ -654,7 +654,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 
 		#region BeginExport
 
-		internal void BeginExportInternal( UltraGridExporterHelper exportHelper, UltraGridLayout exportLayout, RowsCollection rows )
+		void IGenerateGridExportEvents.BeginExport( UltraGridExporterHelper exportHelper, UltraGridLayout exportLayout, RowsCollection rows )
 		{
 			// Forwards to the impl created by the current Export call.
 			this.impl.BeginExport( exportLayout, rows );
@@ -666,7 +666,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 		/// <summary>
 		/// Forwards each grid row to the impl created by the current Export call.
 		/// </summary>
-		internal void ProcessGridRowInternal( UltraGridExporterHelper exportHelper, UltraGridRow row, ProcessRowParams processRowParams )
+		void IGenerateGridExportEvents.ProcessGridRow( UltraGridExporterHelper exportHelper, UltraGridRow row, ProcessRowParams processRowParams )
 		{
 			this.impl.ProcessGridRow( row, processRowParams );
 		}
@@ -677,7 +677,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 		/// <summary>
 		/// Forwards the cancelled flag to the impl so that it can finish the export.
 		/// </summary>
-		internal void EndExportInternal( UltraGridExporterHelper exportHelper, bool cancelled )
+		void IGenerateGridExportEvents.EndExport( UltraGridExporterHelper exportHelper, bool cancelled )
 		{
 			this.impl.EndExport( cancelled );
 		}
@@ -700,7 +700,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			BIFF8Writer.WriteWorkbookToFile( sheet, fileSpec );
 #pragma warning restore 612, 618
 
-			return null;
+			return sheet;
 		}
 
 		/// <summary>
@@ -722,7 +722,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			BIFF8Writer.WriteWorkbookToStream( sheet, sink );
 #pragma warning restore 612, 618
 
-			return null;
+			return sheet;
 		}
 
 		
@@ -811,8 +811,8 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 				throw new ArgumentOutOfRangeException( "column", startColumn, SR.GetString("LER_ArgumentOutOfRangeException_2") );
 
 			UltraGridExporterHelper exportHelper = new UltraGridExporterHelper( this, worksheet, startRow, startColumn );
-			// A new impl is created for every export. The internal Begin, ProcessGridRow and End
-			// forwarders use this impl, so they only work during or after this call.
+			// A new impl is created for every export. The interface's BeginExport, ProcessGridRow and
+			// EndExport forward to this impl, so they only work during or after this call.
 			this.impl = new ExcelExporterImpl( exportHelper, grid, this.onEventMethods, startRow, startColumn );
 
 			// Recording the grid ID is what makes ExportCalled true. Render relies on it to send
