@@ -63,7 +63,7 @@ namespace ExcelExporter.Tests
 	{
 		public string[] Run( ExportMode mode, string downloadName, bool export, bool designMode )
 		{
-			ExportPage page = new ExportPage { Mode = mode, DownloadName = downloadName, CallExport = export, DesignMode = designMode };
+			ExportPage page = new ExportPage { Mode = mode, DownloadName = downloadName, CallExport = export, InDesign = designMode };
 			CapturingRequest request = new CapturingRequest();
 			HttpContext context = new HttpContext( request );
 			page.ProcessRequest( context );
@@ -82,7 +82,7 @@ namespace ExcelExporter.Tests
 		public ExportMode Mode;
 		public string DownloadName;
 		public bool CallExport;
-		public bool DesignMode;
+		public bool InDesign;
 		public Workbook Workbook;
 
 		protected override void OnLoad( EventArgs e )
@@ -91,7 +91,7 @@ namespace ExcelExporter.Tests
 			UltraWebGridExcelExporter exporter = Exporters.BehindLicenceCheck();
 			exporter.ExportMode = this.Mode;
 			exporter.DownloadName = this.DownloadName;
-			if ( this.DesignMode )
+			if ( this.InDesign )
 				exporter.Site = new DesignSite();
 			this.Controls.Add( exporter );
 			if ( this.CallExport )
