@@ -116,38 +116,39 @@ namespace Infragistics.WebUI.UltraWebGrid
 	/// </summary>
 	public class UltraGridLayout
 	{
-		private BandsCollection bands;
+		private OwnedCollection<UltraGridBand> bands;
 
 		internal UltraGridLayout()
 		{
-			this.bands = new BandsCollection( this );
+			this.bands = new OwnedCollection<UltraGridBand>( band => band.Layout = this );
 		}
 
 		/// <summary>
 		/// The bands; band i holds the rows of hierarchy level i.
 		/// </summary>
-		public BandsCollection Bands
+		public OwnedCollection<UltraGridBand> Bands
 		{
 			get { return this.bands; }
 		}
 	}
 
 	/// <summary>
-	/// The bands of a layout.
+	/// A collection that tells each item added who owns it: the bands of a layout, the columns
+	/// of a band.
 	/// </summary>
-	public class BandsCollection : Collection<UltraGridBand>
+	public class OwnedCollection<T> : Collection<T>
 	{
-		private UltraGridLayout layout;
+		private Action<T> adopt;
 
-		internal BandsCollection( UltraGridLayout layout )
+		internal OwnedCollection( Action<T> adopt )
 		{
-			this.layout = layout;
+			this.adopt = adopt;
 		}
 
-		protected override void InsertItem( int index, UltraGridBand band )
+		protected override void InsertItem( int index, T item )
 		{
-			band.Layout = this.layout;
-			base.InsertItem( index, band );
+			this.adopt( item );
+			base.InsertItem( index, item );
 		}
 	}
 
@@ -156,14 +157,14 @@ namespace Infragistics.WebUI.UltraWebGrid
 	/// </summary>
 	public class UltraGridBand
 	{
-		private ColumnsCollection columns;
+		private OwnedCollection<UltraGridColumn> columns;
 
 		/// <summary>
 		/// Creates a band with no columns.
 		/// </summary>
 		public UltraGridBand()
 		{
-			this.columns = new ColumnsCollection( this );
+			this.columns = new OwnedCollection<UltraGridColumn>( column => column.Band = this );
 		}
 
 		internal UltraGridLayout Layout;
@@ -171,7 +172,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// <summary>
 		/// The columns, in order.
 		/// </summary>
-		public ColumnsCollection Columns
+		public OwnedCollection<UltraGridColumn> Columns
 		{
 			get { return this.columns; }
 		}
@@ -208,25 +209,6 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public ShowMarginInfo ColFootersVisibleResolved
 		{
 			get { return ( ShowMarginInfo.NotSet == this.ColFootersVisible ) ? ShowMarginInfo.No : this.ColFootersVisible; }
-		}
-	}
-
-	/// <summary>
-	/// The columns of a band.
-	/// </summary>
-	public class ColumnsCollection : Collection<UltraGridColumn>
-	{
-		private UltraGridBand band;
-
-		internal ColumnsCollection( UltraGridBand band )
-		{
-			this.band = band;
-		}
-
-		protected override void InsertItem( int index, UltraGridColumn column )
-		{
-			column.Band = this.band;
-			base.InsertItem( index, column );
 		}
 	}
 
