@@ -169,7 +169,7 @@ namespace Infragistics.Excel
 				return font;
 
 			font = this.book.CreateFont();
-			if ( null != source.Name )
+			if ( !string.IsNullOrEmpty( source.Name ) )
 				font.FontName = source.Name;
 			if ( source.Height > 0 )
 				font.FontHeight = source.Height;

@@ -106,6 +106,7 @@ namespace ExcelExporter.Tests
 					ISheet sheet = new HSSFWorkbook( new MemoryStream( bytes ) ).GetSheetAt( 0 );
 					Assert.Equal( "Orders", sheet.SheetName );
 					Assert.Equal( "City", sheet.GetRow( 0 ).GetCell( 1 ).StringCellValue );
+					Assert.NotEmpty( sheet.GetRow( 0 ).GetCell( 1 ).CellStyle.GetFont( sheet.Workbook ).FontName );
 					Assert.Equal( 10.5, sheet.GetRow( 3 ).GetCell( 2 ).NumericCellValue );
 					Assert.Equal( "2 cities", sheet.GetRow( 8 ).GetCell( 1 ).StringCellValue );
 					Assert.Equal( new[] { 0, 0, 1, 1, 1, 0, 1, 1, 0 }, Array.ConvertAll( new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 }, i => sheet.GetRow( i ).OutlineLevel ) );
