@@ -143,9 +143,10 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 				ColumnSet higher = Container.Higher;
 				if (higher != null)
 				{
-					// The lookup uses this column's Index, so the matching column above is the one
-					// at the same position after that set's depth shift.
-					returnValue = higher[new ColumnSet.ColumnIndex(Index)];
+					// The lookup uses this column's position in the sheet, that is its position in
+					// this set shifted by this set's depth, so the matching column above is the one
+					// in the same sheet column.
+					returnValue = higher[new ColumnSet.ColumnIndex(Container.IndexOf(this) + Container.Depth)];
 				}
 
 				return returnValue;

@@ -213,7 +213,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 		/// <param name="indentingDifference">The relative positional difference after calling this method.</param>
 		public void Outdent(int indentingDifference)
 		{
-			int savedIndent = indentingDifference;
+			int savedIndent = this.outlineLevel;
 
 			// Single events are suppressed so listeners see one change covering all levels.
 			suppressEvt = true;
@@ -223,9 +223,9 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			}
 			suppressEvt = false;
 
-			// The old level is rebuilt from the count asked for, which is wrong by the count of
-			// outdents that did nothing on an empty stack.
-			OnIndentChanged(new IndentChangedEventArgs(outlineLevel + savedIndent, outlineLevel));
+			// The old level is the one saved before outdenting, so outdents that did nothing on
+			// an empty stack are not counted.
+			OnIndentChanged(new IndentChangedEventArgs(savedIndent, outlineLevel));
 		}
 		/// <summary>
 		/// Invokes the IndentChanged event when an Indent operation is performed.

@@ -407,6 +407,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 				else
 				{
 					this.exportStartCol = 0;
+					this.ViewState[ UltraWebGridExcelExporter.ViewStateKeys_ExcelStartColumn ] = null;
 				}
 
 			}
@@ -555,8 +556,9 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 				secondCol = secondCol > 25 ? 0 : secondCol;
 
 				// A value of -1 means the first letter was past 'I', which is beyond the
-				// 256-column limit.
+				// 256-column limit; so is anything past "IV".
 				retval = ( -1 == firstCol ) ? 0 : (firstCol * 26) + secondCol;
+				retval = retval > 255 ? 0 : retval;
 			}
 
 			return retval;

@@ -38,12 +38,14 @@ namespace ExcelExporter.Tests
 			UltraWebGrid grid = new UltraWebGrid();
 			UltraGridBand top = new UltraGridBand(), lower = new UltraGridBand();
 			top.Columns.Add( new UltraGridColumn { Width = Unit.Pixel( 100 ) } );
+			top.Columns.Add( new UltraGridColumn { Width = Unit.Pixel( 50 ) } );
 			lower.Columns.Add( new UltraGridColumn { Width = Unit.Pixel( 40 ) } );
 			lower.Columns.Add( new UltraGridColumn { Width = Unit.Pixel( 60 ) } );
 			grid.DisplayLayout.Bands.Add( top );
 			grid.DisplayLayout.Bands.Add( lower );
-			ColumnSet topSet = new ColumnSet( null, 1 ), lowerSet = new ColumnSet( topSet, 2 );
+			ColumnSet topSet = new ColumnSet( null, 2 ), lowerSet = new ColumnSet( topSet, 2 );
 			topSet.Add( new ColumnDesc( grid, top.Columns[0] ) );
+			topSet.Add( new ColumnDesc( grid, top.Columns[1] ) );
 			ColumnDesc first = new ColumnDesc( grid, lower.Columns[0] ), second = new ColumnDesc( grid, lower.Columns[1] );
 			lowerSet.Add( first );
 			lowerSet.Add( second );
@@ -52,7 +54,7 @@ namespace ExcelExporter.Tests
 			Assert.Same( first, lowerSet[new ColumnSet.ColumnIndex( 1 )] );
 			Assert.Same( second, lowerSet[new ColumnSet.ColumnIndex( 2 )] );
 			Assert.Null( lowerSet[new ColumnSet.ColumnIndex( 3 )] );
-			Assert.Equal( new[] { 100, 100, 60 }, new[] { topSet[0].MaxWidth, first.MaxWidth, second.MaxWidth } );
+			Assert.Equal( new[] { 100, 50, 60 }, new[] { topSet[0].MaxWidth, first.MaxWidth, second.MaxWidth } );
 
 			topSet.Outdent();
 			lowerSet.Outdent();
