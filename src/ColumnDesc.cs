@@ -162,16 +162,16 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			{
 				ColumnDesc next = this.NextHigher;
 				// The width is rounded to whole units before comparing.
-				int minVal = (int)(Math.Round(this.Width.Value));
+				int maxWidth = (int)(Math.Round(this.Width.Value));
 
 				if (null != next)
 				{
 					// Recurses to the top band, so the result is the largest width along the chain
 					// of higher sets.
-					minVal = Math.Max(minVal , next.MaxWidth);
+					maxWidth = Math.Max(maxWidth , next.MaxWidth);
 				}
 
-				return minVal;
+				return maxWidth;
 			}
 		}
 	}

@@ -56,22 +56,20 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 		/// <param name="exportLayout">A valid instance of an UltraWebGrid Layout</param>
 		protected virtual void GatherColumnInfo(UltraGridLayout exportLayout, IResolveStyles resolver)
 		{
-			ColumnSet previousSet = null;
-			ColumnSet superiorSet = null;
+			ColumnSet columnSet = null;
 
 			for (int i = 0; i < exportLayout.Bands.Count; i++)
 			{
-				ColumnSet lastSet = previousSet;
+				ColumnSet lastSet = columnSet;
 				UltraGridBand band = exportLayout.Bands[i];
 				int bandsColumnCount = band.Columns.Count;
 				// Each band is nested under the previous one, so band i has depth i and columns
 				// shift right one per level.
-				previousSet = new ColumnSet(superiorSet, bandsColumnCount);
-				superiorSet = previousSet;
+				columnSet = new ColumnSet(lastSet, bandsColumnCount);
 
 				if (lastSet != null)
 				{
-					lastSet.Lower = previousSet;
+					lastSet.Lower = columnSet;
 				}
 
 				for (int j = 0; j < bandsColumnCount; j++)
@@ -80,14 +78,14 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 					// only.
 					if (!band.Columns[j].Hidden)
 					{
-						previousSet.Add(new ColumnDesc(resolver, band.Columns[j]));
+						columnSet.Add(new ColumnDesc(resolver, band.Columns[j]));
 					}
 				}
 
 				// Bands with no visible columns are not stored; looking up their level gives null.
-				if (previousSet.Count != 0)
+				if (columnSet.Count != 0)
 				{
-					this.columnInfo.Add(band.Index, previousSet);
+					this.columnInfo.Add(band.Index, columnSet);
 				}
 			}
 		}

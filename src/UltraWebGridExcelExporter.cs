@@ -697,12 +697,12 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 		/// <returns>Resulting spreadsheet</returns>
 		public Workbook Export( UltraWebGrid grid, string fileSpec )
 		{
-			Workbook sheet = this.Export( grid );
+			Workbook workbook = this.Export( grid );
 #pragma warning disable 612, 618
-			BIFF8Writer.WriteWorkbookToFile( sheet, fileSpec );
+			BIFF8Writer.WriteWorkbookToFile( workbook, fileSpec );
 #pragma warning restore 612, 618
 
-			return sheet;
+			return workbook;
 		}
 
 		/// <summary>
@@ -718,13 +718,13 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			if ( null == sink )
 				throw new ArgumentNullException( "sink" );
 
-			Workbook sheet = this.Export( grid );
+			Workbook workbook = this.Export( grid );
 
 #pragma warning disable 612, 618
-			BIFF8Writer.WriteWorkbookToStream( sheet, sink );
+			BIFF8Writer.WriteWorkbookToStream( workbook, sink );
 #pragma warning restore 612, 618
 
-			return sheet;
+			return workbook;
 		}
 
 		
@@ -825,27 +825,27 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			// and end steps, which fill in the worksheet.
 			grid.Export( exportHelper );
 
-			Workbook sheet = worksheet.Workbook;
+			Workbook workbook = worksheet.Workbook;
 
 			// The workbook is written to memory so the bytes can be kept for Render to send later.
-			MemoryStream baos = new MemoryStream(131072);
+			MemoryStream buffer = new MemoryStream(131072);
 #pragma warning disable 612, 618
-			BIFF8Writer.WriteWorkbookToStream(sheet, baos);
+			BIFF8Writer.WriteWorkbookToStream(workbook, buffer);
 #pragma warning restore 612, 618
 
 			// The checked cast throws OverflowException if the stream length does not fit in a
 			// uint, instead of quietly wrapping round.
-			this.rawBiff = new byte[checked((uint)baos.Length)];
+			this.rawBiff = new byte[checked((uint)buffer.Length)];
 
 			// GetBuffer returns the whole internal buffer, including unused capacity. Only the
 			// first Length bytes are copied, so no padding ends up in the file.
-			Array.Copy( baos.GetBuffer( ), 0, this.rawBiff, 0, (int)baos.Length );
+			Array.Copy( buffer.GetBuffer( ), 0, this.rawBiff, 0, (int)buffer.Length );
             
-			baos.Close();
+			buffer.Close();
 
 			this.Visible = true;
 
-			return sheet;
+			return workbook;
 		}
 		#endregion //Export API
 		#region Events
