@@ -25,7 +25,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			AppearanceWarehouse apData = new AppearanceWarehouse();
 			// Only the back colour is carried over from the row style; every other appearance
 			// field keeps the default of a new AppearanceWarehouse.
-			apData.BackColor = ((Style)row.Style).BackColor;
+			apData.BackColor = row.Style.BackColor;
 			return apData;
 		}	
 	}

@@ -159,8 +159,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 		{
 			// Each cell gets an event table that passes on only the cell events; every other slot
 			// is a no-op.
-			ExportCell exportCell = new ExportCell( exportHelper.CurrentWorksheet.Workbook, EvtFirewall.Filter( fireEvent, EvtFilter.Cell ), desc );
-			return exportCell;
+			return new ExportCell( exportHelper.CurrentWorksheet.Workbook, EvtFirewall.Filter( fireEvent, EvtFilter.Cell ), desc );
 		}
 
 		public void BeginExport( UltraGridLayout exportLayout, RowsCollection rows )

@@ -340,9 +340,9 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			GridItemStyle style = this.cellStyle;
 
 			// Initialize the appearance data with the style
-			apData.BackColor = ((Style)style).BackColor;
-			apData.ForeColor = ((Style)style).ForeColor;
-			apData.BorderColor = ((Style)style).BorderColor;
+			apData.BackColor = style.BackColor;
+			apData.ForeColor = style.ForeColor;
+			apData.BorderColor = style.BorderColor;
 
 			// Border colours and widths must be set before the format is built, because
 			// GetCellFormatFromAppearanceData reads them.
@@ -350,55 +350,55 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 
 			apData.TextHAlign = style.HorizontalAlign;
 			apData.TextVAlign = style.VerticalAlign;
-			if ( null != ((Style)style).Font )
-				apData.FontData = ((Style)style).Font;
+			if ( null != style.Font )
+				apData.FontData = style.Font;
 
 			return GetCellFormatFromAppearanceData( apData );
 		}
 
 		private void ApplyBorderStyles( ref AppearanceWarehouse apData, GridItemStyle styleToUse )
 		{
-			if ( System.Drawing.Color.Empty != ((Style)styleToUse).BorderColor )
+			if ( System.Drawing.Color.Empty != styleToUse.BorderColor )
 			{
-				apData.BorderColor = ((Style)styleToUse).BorderColor;
+				apData.BorderColor = styleToUse.BorderColor;
 			}
 			else
 			{
 				apData.BorderColor = System.Drawing.Color.Empty;
-				apData.TopBorderColor = ((Infragistics.WebUI.Shared.Style)styleToUse).BorderDetails.ColorTop;
-				apData.LeftBorderColor = ((Infragistics.WebUI.Shared.Style)styleToUse).BorderDetails.ColorLeft;
-				apData.BottomBorderColor = ((Infragistics.WebUI.Shared.Style)styleToUse).BorderDetails.ColorBottom;
-				apData.RightBorderColor = ((Infragistics.WebUI.Shared.Style)styleToUse).BorderDetails.ColorRight;
+				apData.TopBorderColor = styleToUse.BorderDetails.ColorTop;
+				apData.LeftBorderColor = styleToUse.BorderDetails.ColorLeft;
+				apData.BottomBorderColor = styleToUse.BorderDetails.ColorBottom;
+				apData.RightBorderColor = styleToUse.BorderDetails.ColorRight;
 			}
 
 			// EXCEL does not seem to allow for differing top/bottom/left/right pixel widths at
 			// least through the UI.  This does not preclude this from happening if we create our 
 			// own XLS formats by hand.
 			int sides = 0;
-			if ( System.Web.UI.WebControls.Unit.Empty != ((Infragistics.WebUI.Shared.Style)styleToUse).BorderDetails.WidthTop )
+			if ( System.Web.UI.WebControls.Unit.Empty != styleToUse.BorderDetails.WidthTop )
 			{
-				apData.TopBorderWidth = (int)((Infragistics.WebUI.Shared.Style)styleToUse).BorderDetails.WidthTop.Value;
+				apData.TopBorderWidth = (int)styleToUse.BorderDetails.WidthTop.Value;
 				sides++;
 			}
-			if ( System.Web.UI.WebControls.Unit.Empty != ((Infragistics.WebUI.Shared.Style)styleToUse).BorderDetails.WidthLeft )
+			if ( System.Web.UI.WebControls.Unit.Empty != styleToUse.BorderDetails.WidthLeft )
 			{
-				apData.LeftBorderWidth = (int)((Infragistics.WebUI.Shared.Style)styleToUse).BorderDetails.WidthLeft.Value;
+				apData.LeftBorderWidth = (int)styleToUse.BorderDetails.WidthLeft.Value;
 				sides++;
 			}
-			if ( System.Web.UI.WebControls.Unit.Empty != ((Infragistics.WebUI.Shared.Style)styleToUse).BorderDetails.WidthBottom )
+			if ( System.Web.UI.WebControls.Unit.Empty != styleToUse.BorderDetails.WidthBottom )
 			{
-				apData.BottomBorderWidth = (int)((Infragistics.WebUI.Shared.Style)styleToUse).BorderDetails.WidthBottom.Value;
+				apData.BottomBorderWidth = (int)styleToUse.BorderDetails.WidthBottom.Value;
 				sides++;
 			}
-			if ( System.Web.UI.WebControls.Unit.Empty != ((Infragistics.WebUI.Shared.Style)styleToUse).BorderDetails.WidthRight )
+			if ( System.Web.UI.WebControls.Unit.Empty != styleToUse.BorderDetails.WidthRight )
 			{
-				apData.RightBorderWidth = (int)((Infragistics.WebUI.Shared.Style)styleToUse).BorderDetails.WidthRight.Value;
+				apData.RightBorderWidth = (int)styleToUse.BorderDetails.WidthRight.Value;
 				sides++;
 			}
 			// if all sides (top, bottom, left, right) were set explicitly we don't need to set them all to BorderWidth
-			if ( 0 == sides || System.Drawing.Color.Transparent == ((Style)styleToUse).BorderColor )
+			if ( 0 == sides || System.Drawing.Color.Transparent == styleToUse.BorderColor )
 			{
-				apData.BorderWidth = (int)((Style)styleToUse).BorderWidth.Value;
+				apData.BorderWidth = (int)styleToUse.BorderWidth.Value;
 			}
 			else
 			{
@@ -406,7 +406,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 				apData.BorderWidth = -1;
 			}
 
-			apData.BorderStyle = ((Style)styleToUse).BorderStyle;
+			apData.BorderStyle = styleToUse.BorderStyle;
 		}
 
 		protected int GetWidestLine( string cellText )
@@ -418,11 +418,11 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 			// segments are 2 and 3, so the result is 3.
 			while ( -1 != (tmpIndex = cellText.IndexOfAny( LF_CR, tmpIndex )) )
 			{
-				maxWidth = Math.Max( (int)(tmpIndex - lastIndex), maxWidth );
+				maxWidth = Math.Max( tmpIndex - lastIndex, maxWidth );
 				lastIndex = ++tmpIndex;
 			}
 			// The text after the last break is counted too, covering text with no breaks at all.
-			maxWidth = Math.Max( (int)(cellText.Length - lastIndex), maxWidth );
+			maxWidth = Math.Max( cellText.Length - lastIndex, maxWidth );
 			return maxWidth;
 		}
 
@@ -471,7 +471,7 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 
 			// Update the width of the column...
 			nWidth = Math.Max( this.Description.MaxWidth, nWidth );
-			this.Description.Width = (System.Web.UI.WebControls.Unit)nWidth;
+			this.Description.Width = nWidth;
 			// Excel column width only ever grows, so the widest cell in the column wins.
 			column.Width = Math.Max( column.Width, nWidth );
 		}
@@ -608,12 +608,12 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 				{
 					this.cellFormat.FormatString = GetExcelFormatString(
 						exportHelper.columnExcelFormats, Description.Key );
-					object formatString = GetExcelFormatString(
+					string formatString = GetExcelFormatString(
 						exportHelper.columnExcelFormats, Description.Key );
 
 					if ( null != formatString )
 					{
-						this.CellFormat.FormatString = formatString as string;
+						this.CellFormat.FormatString = formatString;
 					}
 					cell.CellFormat.SetFormatting( this.cellFormat );
 				}
@@ -645,18 +645,18 @@ namespace Infragistics.WebUI.UltraWebGrid.ExcelExport
 							// Set the style for links (underlined)...
 							// -----------
 							this.cellFormat.Font.Color = Description.Key.ChangeLinksColor ?
-								((Style)gridStyle).ForeColor : System.Drawing.Color.Blue;
+								gridStyle.ForeColor : System.Drawing.Color.Blue;
 							this.cellFormat.Font.UnderlineStyle = Infragistics.Excel.FontUnderlineStyle.Single;
 						}
 
 						this.cellFormat.FormatString = GetExcelFormatString(
 							exportHelper.columnExcelFormats, Description.Key );
-						object formatString = GetExcelFormatString(
+						string formatString = GetExcelFormatString(
 							exportHelper.columnExcelFormats, Description.Key );
 
 						if ( null != formatString )
 						{
-							this.CellFormat.FormatString = formatString as string;
+							this.CellFormat.FormatString = formatString;
 						}
 						cell.CellFormat.SetFormatting( this.cellFormat );
 					}
